@@ -1,0 +1,10 @@
+public enum MeEasingType
+{
+	Step,
+	Linear,
+	Sine,
+	Quadratic,
+	Cubic,
+	Quartic,
+	Quintic
+}
