@@ -79,7 +79,7 @@ public static class GameScene
 
 		GameObject straight = Make("Straight", prefabs, typeof(Renderer));
 		GameObject turnPiece = Make("TurnPiece", prefabs, typeof(Renderer));
-		PathTriggerScript turn = Add<PathTriggerScript>("Turn", turnPiece.transform);
+		PathTriggerScript turn = turnPiece.AddComponent<PathTriggerScript>();
 		turn.Path = Path("TurnPath", turn.transform, new Vector3(5, 0, 0), new Vector3(15, 0, -4), new Vector3(25, 0, -8));
 		turn.reference = Make("Reference", turn.transform);
 		turn.exitLane = 1;

@@ -1,5 +1,7 @@
 // Each test builds the host's scene anew on an empty save folder and drives it with the host's commands.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -37,6 +39,32 @@ public abstract class SceneTest : IDisposable
 	}
 
 	protected T Active<T>() where T : Component => scene.GetComponentInChildren<T>();
+
+	// Every object of the scene by that name, active or not.
+	protected List<GameObject> All(string name, Transform root = null)
+	{
+		var found = new List<GameObject>();
+		foreach (Transform child in root ?? scene.transform) {
+			if (child.name == name) found.Add(child.gameObject);
+			found.AddRange(All(name, child));
+		}
+		return found;
+	}
+
+	// A new game from the main menu, run until the convict has reached the car and it drives.
+	protected void StartRun()
+	{
+		Run("frames 3\nclick MainMenu.PlayNewGame\nframes 50");
+	}
+
+	// Takes a spare copy of a traffic piece or pickup from its pool and stands it in the player's lane ahead.
+	protected GameObject Place(string name, float ahead)
+	{
+		GameObject piece = All(name).First(go => !go.activeSelf);
+		piece.SetActive(true);
+		piece.transform.position = player.transform.position + new Vector3(ahead, 0, 0);
+		return piece;
+	}
 
 	public void Dispose() => EngineLoop.ClearScene();
 }
