@@ -160,6 +160,7 @@ public class PrefabManager : MonoBehaviour {
 		});
 
 		Pool.Prefabs.Clear ();
+		Pool.oldFabs.Clear ();
 
 		foreach (var rule in rules) {
 			rule.reset();
