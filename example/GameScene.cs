@@ -53,6 +53,8 @@ public static class GameScene
 		engine.prefabManager = BuildRoad(scene, gasCan);
 		engine.dailyTaskManager = Add<DailyTaskManager>("DailyLetter", scene);
 		Box(engine.dailyTaskManager.gameObject, 1, true);
+		// Like the pooled pickups, the letter goes back (hidden) when its group is returned.
+		engine.dailyTaskManager.gameObject.AddComponent<PrefabPiece>().parentContainer = root;
 		for (char c = 'A'; c <= 'Z'; c++) {
 			Add<Letter>(c.ToString(), engine.dailyTaskManager.transform).letter = c.ToString();
 		}

@@ -68,7 +68,11 @@ public static class Program
 	{
 		foreach (Transform panel in GameEngine.engine.uiManager.transform) {
 			foreach (Text text in panel.GetComponentsInChildren<Text>()) {
-				output.WriteLine(panel.name + "/" + text.name + ": " + text.text);
+				string path = text.name;
+				for (Transform t = text.transform.parent; text.transform != panel && t != panel; t = t.parent) {
+					if (t.name != path.Split('/')[0]) path = t.name + "/" + path;
+				}
+				output.WriteLine(panel.name + "/" + path + ": " + text.text);
 			}
 		}
 		PlayerScript player = GameEngine.engine.player;

@@ -111,5 +111,21 @@ public class AchievementManager : MonoBehaviour {
 
 	public void SubmitGoogleAchievements()
 	{
+		int coins = 0, distance = 0;
+		foreach (CarStatsStruct car in GameEngine.engine.Data.GetCarDataList ()) 
+		{
+			coins += car.totalCoins;
+			distance += car.totalDistance;
+		}
+		string[] coinIds = { COINS_250, COINS_500, COINS_1000, COINS_2500, COINS_5000 };
+		int[] coinGoals = { 250, 500, 1000, 2500, 5000 };
+		string[] distanceIds = { DISTANCE_2000, DISTANCE_5000, DISTANCE_10000, DISTANCE_25000, DISTANCE_50000 };
+		int[] distanceGoals = { 2000, 5000, 10000, 25000, 50000 };
+		for (int i = 0; i < coinIds.Length; i++) 
+		{
+			if (coins >= coinGoals [i]) Social.ReportProgress (coinIds [i], 100.0, success => {});
+			if (distance >= distanceGoals [i]) Social.ReportProgress (distanceIds [i], 100.0, success => {});
+		}
+		Social.ShowAchievementsUI ();
 	}
 }

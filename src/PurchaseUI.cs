@@ -30,6 +30,7 @@ public class PurchaseUI : MonoBehaviour {
 	}
 	
 	public void GenerateCoins(){
+		sku = PurchaseManager.ANDROID_PILE_OF_COINS;
 		itemName.text = "Pile of Coins";
 		itemValue.text = "1,000,000";
 		itemPrice.text = GameEngine.engine.purchaseManager.getLocalizedPrice(PurchaseManager.ANDROID_PILE_OF_COINS);
@@ -37,6 +38,7 @@ public class PurchaseUI : MonoBehaviour {
 	}
 	
 	public void GenerateContinues(){
+		sku = PurchaseManager.ANDROID_PACK_OF_CONTINUES;
 		itemName.text = "Pack of Continues";
 		itemValue.text = "25";
 		itemPrice.text = GameEngine.engine.purchaseManager.getLocalizedPrice(PurchaseManager.ANDROID_PACK_OF_CONTINUES);
@@ -44,6 +46,7 @@ public class PurchaseUI : MonoBehaviour {
 	}
 	
 	public void UpdatePrice(){
+		itemPrice.text = GameEngine.engine.purchaseManager.getLocalizedPrice(sku);
 	}
 	public void PurchaseSelected(){
 		GameEngine.engine.purchaseManager.BuyProductID (PurchaseManager.ANDROID_PILE_OF_COINS);

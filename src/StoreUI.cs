@@ -80,6 +80,11 @@ public class StoreUI : PanelBase {
 		}
 	}
 	
+	public override void HandleshowInAppPurchases (GameEvent gameEvent)
+	{
+		HandleShowCars(gameEvent);
+	}
+	
 	public void buyCurrentItem(){
 		if(cars[currentIndex].unlocked){
 			SetLastCarModel();

@@ -51,7 +51,7 @@ public class EndOfRunTests : SceneTest
 	[Fact]
 	public void RateOpensTheStorePageAndMarksTheGameRated()
 	{
-		Assert.Contains("GameOver/itemPrice: $0.99", CrashToGameOver());
+		Assert.Contains("GameOver/PurchaseUI/itemPrice: $0.99", CrashToGameOver());
 		TextWriter console = Console.Out;
 		var log = new StringWriter();
 		Console.SetOut(log);
@@ -68,7 +68,7 @@ public class EndOfRunTests : SceneTest
 
 		Run("click GameOver.RetryGame\nframes 50");
 		Place("PoliceCar", 6);
-		Assert.DoesNotContain("GameOver/itemPrice", Run("frames 50\nclick Continue.NoClicked\nframes 2\nshow"));
+		Assert.DoesNotContain("GameOver/PurchaseUI/itemPrice", Run("frames 50\nclick Continue.NoClicked\nframes 2\nshow"));
 	}
 }
 
