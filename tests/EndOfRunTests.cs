@@ -52,18 +52,11 @@ public class EndOfRunTests : SceneTest
 	public void RateOpensTheStorePageAndMarksTheGameRated()
 	{
 		Assert.Contains("GameOver/PurchaseUI/itemPrice: $0.99", CrashToGameOver());
-		TextWriter console = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		try {
-			Run("click GameOver.Rate");
-			engine.AmazonBuild = true;
-			Run("click GameOver.Rate");
-		} finally {
-			Console.SetOut(console);
-		}
-		Assert.Contains("OpenURL: market://", log.ToString());
-		Assert.Contains("OpenURL: amzn://", log.ToString());
+		string log = Logged("click GameOver.Rate");
+		engine.AmazonBuild = true;
+		log += Logged("click GameOver.Rate");
+		Assert.Contains("OpenURL: market://", log);
+		Assert.Contains("OpenURL: amzn://", log);
 		Assert.True(GameData.Load().rated);
 
 		Run("click GameOver.RetryGame\nframes 50");

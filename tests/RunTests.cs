@@ -166,6 +166,4 @@ public class RunTests : SceneTest
 		engine.Data.PurchaseCar(car);
 		player.setCarModel(car);
 	}
-
-	StoreUI Store => engine.uiManager.menus.OfType<StoreUI>().First();
 }

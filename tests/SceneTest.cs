@@ -66,5 +66,29 @@ public abstract class SceneTest : IDisposable
 		return piece;
 	}
 
+	// Runs frames until show prints the text, and gives what it printed.
+	protected string Until(string text)
+	{
+		string shown = "";
+		for (int i = 0; i < 900 && !shown.Contains(text); i++) shown = Run("frames 1\nshow");
+		return shown;
+	}
+
+	// What the game wrote to the log while running the commands.
+	protected string Logged(string commands)
+	{
+		TextWriter console = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try {
+			Run(commands);
+		} finally {
+			Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+
+	protected StoreUI Store => engine.uiManager.menus.OfType<StoreUI>().First();
+
 	public void Dispose() => EngineLoop.ClearScene();
 }
