@@ -16,7 +16,11 @@ public static class Program
 		GameObject scene = GameScene.Build();
 		string line;
 		while ((line = Console.ReadLine()) != null) {
-			Execute(scene, line.Trim(), Console.Out);
+			try {
+				Execute(scene, line.Trim(), Console.Out);
+			} catch (Exception e) when (e is FormatException || e is ArgumentException) {
+				Console.WriteLine("bad command: " + line);
+			}
 		}
 	}
 

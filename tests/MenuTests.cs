@@ -38,6 +38,7 @@ public class MenuTests : SceneTest
 		log = Logged("click MainMenu.Cars\nframes 2\nclick StoreUI.moveToNextItem\nclick StoreUI.buyCurrentItem");
 		Assert.DoesNotContain("PurchaseUI", Run("show"));
 		Assert.DoesNotContain("android", log);
+		Assert.Contains("MainMenu/Play", Run("click StoreUI.closeStore\nframes 2\nshow"));
 	}
 
 	[Fact]
@@ -162,6 +163,7 @@ public class MenuTests : SceneTest
 	public void SavedStateSurvivesARestart()
 	{
 		engine.Data.coinCount = 700;
+		engine.Data.missionIdex = 1;
 		Run("click MainMenu.Cars\nframes 2\nclick StoreUI.moveToNextItem\nclick StoreUI.buyCurrentItem\nclick StoreUI.buyCurrentItem\nframes 2");
 		StartRun();
 		GameObject gasCan = Place("GasCan", 2);
@@ -179,5 +181,6 @@ public class MenuTests : SceneTest
 		Assert.Equal(1, engine.Data.GetItemCount(gasCan));
 		Assert.Equal(word, engine.Data.currentDailyWord);
 		Assert.True(engine.Data.rated);
+		Assert.Equal(1, engine.Data.missionIdex);
 	}
 }

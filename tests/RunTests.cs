@@ -101,6 +101,9 @@ public class RunTests : SceneTest
 		Assert.Contains("The Suburbs", names);
 		Assert.Equal(DifficultyMethods.GetSpeed(Difficulty.MEDIUM), player.difficultySpeed);
 		Assert.True(engine.audioManager.RuleReached.isPlaying);
+		player.difficultySpeed = 50;
+		Run("frames 1");
+		Assert.Equal(55, player.GetComponent<Rigidbody>().velocity.x);
 	}
 
 	[Fact]
