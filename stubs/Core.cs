@@ -183,6 +183,7 @@ namespace UnityEngine
 			get => parentTransform;
 			set
 			{
+				if (value == parentTransform) return;
 				Vector3 worldPosition = position;
 				Quaternion worldRotation = rotation;
 				bool wasActive = gameObject.activeInHierarchy;
