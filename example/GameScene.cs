@@ -138,7 +138,7 @@ public static class GameScene
 		Achievement gas = Goal(null, "Collect 3 gas cans", Achievement.WayToAchieve.COLLECT_OBJECT, 3, cars[1]);
 		gas.collectedItem = gasCan;
 		Achievement highway = Goal(null, "Reach the highway", Achievement.WayToAchieve.MAKE_IT_TO_RULE_COUNT, 1, cars[1]);
-		highway.rule = road.transform.GetChild(4).GetComponent<PrefabRule>();
+		highway.rule = Array.Find(road.GetComponentsInChildren<PrefabRule>(), r => r.name == "Highway");
 		Mission(manager.transform, "Mission 2",
 			Goal(null, "Drive 3000 m in total", Achievement.WayToAchieve.TOTAL_DISTANCE, 3000, cars[1]), gas, highway);
 		Mission(manager.transform, "Mission 3",

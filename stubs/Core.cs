@@ -45,7 +45,6 @@ namespace UnityEngine
 		public Transform transform { get; private set; }
 		public bool activeSelf { get; internal set; } = true;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -173,9 +172,6 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-		public Vector3 forward => rotation * Vector3.forward;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 
 		// As in Unity, a new parent keeps the world position and rotation.
 		public Transform parent
@@ -256,7 +252,7 @@ namespace UnityEngine
 
 		static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
 		{
-			var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer, activeSelf = source.activeSelf };
+			var copy = new GameObject(source.name) { tag = source.tag, activeSelf = source.activeSelf };
 			if (source.transform is RectTransform) copy.MakeRect();
 			map[source] = copy;
 			Transform from = source.transform, to = copy.transform;

@@ -25,11 +25,7 @@ namespace UnityEngine
 			.Select(go => go.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 	}
 
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1;
-	}
+	public class Light : Behaviour { }
 
 	public class Renderer : Component
 	{
@@ -40,7 +36,6 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class Animator : Behaviour { }

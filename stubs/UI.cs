@@ -19,14 +19,10 @@ namespace UnityEngine.UI
 
 	public class Image : Graphic
 	{
-		public Sprite sprite;
 		public Sprite overrideSprite;
 	}
 
-	public class Selectable : EventSystems.UIBehaviour
-	{
-		public bool interactable = true;
-	}
+	public class Selectable : EventSystems.UIBehaviour { }
 
 	public class Button : Selectable { }
 }

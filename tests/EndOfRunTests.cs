@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -7,19 +5,18 @@ using Xunit;
 
 public class EndOfRunTests : SceneTest
 {
-	string CrashToGameOver()
+	string RunToGameOver()
 	{
 		StartRun();
 		Run("frames 30");
-		Place("PoliceCar", 6);
-		return Run("frames 50\nclick Continue.NoClicked\nframes 2\nshow");
+		return CrashToGameOver();
 	}
 
 	[Fact]
 	public void GameOverShowsTheRunAndSavesItToTheCarsStats()
 	{
 		engine.Data.coinCount = 40;
-		string shown = CrashToGameOver();
+		string shown = RunToGameOver();
 		int distance = player.CurrentDistance;
 		Assert.Contains("GameOver/gameOverCurrentDistance: " + distance + " m", shown);
 		Assert.Contains("GameOver/gameOverTotalDistance: " + distance + " m", shown);
@@ -34,14 +31,14 @@ public class EndOfRunTests : SceneTest
 	[Fact]
 	public void RetryStartsANewRunAndCloseReturnsToTheMenu()
 	{
-		CrashToGameOver();
+		RunToGameOver();
 		string shown = Run("click GameOver.RetryGame\nframes 2\nshow");
 		Assert.True(engine.InGame && player.runningToCar);
 		Assert.Contains("InGameHUD/", shown);
 
 		Run("frames 50");
-		Place("PoliceCar", 6);
-		shown = Run("frames 50\nclick Continue.NoClicked\nframes 2\nclick GameOver.CloseGameOver\nframes 2\nshow");
+		CrashToGameOver();
+		shown = Run("click GameOver.CloseGameOver\nframes 2\nshow");
 		Assert.Contains("MainMenu/Play", shown);
 		Assert.True(engine.audioManager.mainMenuMusic.isPlaying);
 		Assert.False(engine.audioManager.inGameMusic.isPlaying);
@@ -51,7 +48,7 @@ public class EndOfRunTests : SceneTest
 	[Fact]
 	public void RateOpensTheStorePageAndMarksTheGameRated()
 	{
-		Assert.Contains("GameOver/PurchaseUI/itemPrice: $0.99", CrashToGameOver());
+		Assert.Contains("GameOver/PurchaseUI/itemPrice: $0.99", RunToGameOver());
 		string log = Logged("click GameOver.Rate");
 		engine.AmazonBuild = true;
 		log += Logged("click GameOver.Rate");
@@ -60,8 +57,7 @@ public class EndOfRunTests : SceneTest
 		Assert.True(GameData.Load().rated);
 
 		Run("click GameOver.RetryGame\nframes 50");
-		Place("PoliceCar", 6);
-		Assert.DoesNotContain("GameOver/PurchaseUI/itemPrice", Run("frames 50\nclick Continue.NoClicked\nframes 2\nshow"));
+		Assert.DoesNotContain("GameOver/PurchaseUI/itemPrice", CrashToGameOver());
 	}
 }
 

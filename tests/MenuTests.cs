@@ -87,8 +87,7 @@ public class MenuTests : SceneTest
 		stats.coinOneRun = 50;
 		player.laneSwitchCount = 20;
 		Run("frames 150");
-		Place("PoliceCar", 6);
-		Run("frames 50\nclick Continue.NoClicked");
+		CrashToGameOver();
 		string shown = Until("Switch lanes");
 		Assert.Contains("AchievementPopup/displayName: Switch lanes 20 times in one run\n", shown);
 		Assert.True(engine.audioManager.AchievementUnlocked.isPlaying);
@@ -128,8 +127,7 @@ public class MenuTests : SceneTest
 		Assert.Equal(bank + 5000, engine.Data.coinCount);
 		Assert.False(engine.dailyTaskManager.HasLetterToShow());
 
-		Place("PoliceCar", 6);
-		shown = Run("frames 50\nclick Continue.NoClicked\nframes 2\nshow");
+		shown = CrashToGameOver();
 		Assert.Contains("GameOver/DailyWords/wordSlots/Letter1: " + word[0], shown);
 		Assert.Matches(@"GameOver/DailyWords/timeRemaining: \d+: \d+: \d+", shown);
 	}
@@ -168,8 +166,8 @@ public class MenuTests : SceneTest
 		StartRun();
 		GameObject gasCan = Place("GasCan", 2);
 		Run("frames 30");
-		Place("PoliceCar", 6);
-		Run("frames 50\nclick Continue.NoClicked\nframes 2\nclick GameOver.Rate");
+		CrashToGameOver();
+		Run("click GameOver.Rate");
 		string word = engine.Data.currentDailyWord;
 		int distance = player.CurrentDistance;
 

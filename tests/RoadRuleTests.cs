@@ -25,10 +25,7 @@ public class RoadRuleTests : SceneTest
 	public void TerrainShiftsBackLaysAheadAndReturnsWhatIsBehind()
 	{
 		StartRun();
-		for (int i = 0; i < 200; i++) {
-			player.playerCar.GetComponent<Collider>().enabled = false;
-			Run("frames 1");
-		}
+		DriveUnhurt(200);
 		PrefabManager road = engine.prefabManager;
 		var before = road.Pool.Prefabs.ToDictionary(p => p, p => p.transform.position.x);
 		player.transform.position -= new Vector3(100, 0, 0);
@@ -39,10 +36,7 @@ public class RoadRuleTests : SceneTest
 		}
 		Assert.InRange(road.Pool.Prefabs.Max(p => p.transform.position.x), x + 105, x + 150);
 
-		for (int i = 0; i < 90; i++) {
-			player.playerCar.GetComponent<Collider>().enabled = false;
-			Run("frames 1");
-		}
+		DriveUnhurt(90);
 		x = player.transform.position.x;
 		Assert.All(road.Pool.Prefabs, p => Assert.True(p.transform.position.x >= x - 75));
 		Assert.Contains(before.Keys, p => !p.activeSelf && !road.Pool.Prefabs.Contains(p));

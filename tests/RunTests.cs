@@ -70,10 +70,7 @@ public class RunTests : SceneTest
 	public void TurnFollowsThePathLeavesInTheExitLaneAndRestartsTheRoad()
 	{
 		StartRun();
-		for (int i = 0; i < 900 && !player.onPath; i++) {
-			player.playerCar.GetComponent<Collider>().enabled = false;
-			Run("frames 1");
-		}
+		DriveUnhurt(900, () => player.onPath);
 		Assert.True(player.onPath);
 		Assert.False(engine.prefabManager.arrowPointing.activeInHierarchy);
 		Assert.False(player.playerCar.GetComponent<Collider>().enabled);

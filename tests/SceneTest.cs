@@ -66,6 +66,22 @@ public abstract class SceneTest : IDisposable
 		return piece;
 	}
 
+	// Crashes into a police car ahead, gives up at the Continue panel and gives what show then prints.
+	protected string CrashToGameOver()
+	{
+		Place("PoliceCar", 6);
+		return Run("frames 50\nclick Continue.NoClicked\nframes 2\nshow");
+	}
+
+	// Drives frame by frame, with the car's collider off so that no traffic stops it, until done says so.
+	protected void DriveUnhurt(int frames, Func<bool> done = null)
+	{
+		for (int i = 0; i < frames && (done == null || !done()); i++) {
+			player.playerCar.GetComponent<Collider>().enabled = false;
+			Run("frames 1");
+		}
+	}
+
 	// Runs frames until show prints the text, and gives what it printed.
 	protected string Until(string text)
 	{
