@@ -90,7 +90,9 @@ public static class GameScene
 		Rule(road, "Intro", Difficulty.EASY, false, 1, 60, intro);
 		Rule(road, "Suburbs", Difficulty.EASY, true, 4, 45, straight).ruleNames.Add("The Suburbs");
 		Rule(road, "Downtown", Difficulty.MEDIUM, true, 4, 45, straight).ruleNames.Add("Downtown");
-		Rule(road, "Bridge", Difficulty.HARD, true, 2, 45, straight, turnPiece).ruleNames.Add("The Bridge");
+		Rule(road, "Bridge", Difficulty.HARD, true, 2, 45, straight).ruleNames.Add("The Bridge");
+		// No traffic on the turn, nor on the piece where the car comes off its path.
+		Rule(road, "Turn", Difficulty.HARD, false, 2, 45, turnPiece, straight);
 		Rule(road, "Highway", Difficulty.INSANE, true, 6, 45, straight).ruleNames.Add("The Highway");
 
 		GameObject trafficCar = Make("TrafficCar", prefabs, typeof(CarScript), typeof(Rigidbody), typeof(Renderer));

@@ -56,7 +56,9 @@ public class GameEngine : GameEventManager
 	void Update()
 	{
 		if (InGame) {
-			player.checkInput();
+			if (isGameRunning() && player.canMove()) {
+				player.checkInput();
+			}
 			prefabManager.updateTerrain(player.DoUpdate(Time.deltaTime));
 		}
 		dailyTaskManager.DoUpdate();

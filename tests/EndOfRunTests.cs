@@ -73,8 +73,9 @@ public class PauseTests : SceneTest
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal(0, AudioListener.volume);
 		Assert.Contains("InGameHUD/pausePanel: Paused", shown);
-		Run("frames 30");
+		Run("key RightArrow\nframes 30");
 		Assert.Equal(distance, player.CurrentDistance);
+		Assert.Equal(3, player.CurrentLane);
 
 		Run("click InGameHUD.pauseClicked\nframes 30");
 		Assert.False(engine.paused);

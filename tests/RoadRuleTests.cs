@@ -18,7 +18,7 @@ public class RoadRuleTests : SceneTest
 			road.moveToNextRule();
 			names.Add(((PrefabRule)Private(road, "currentRule")).name);
 		}
-		Assert.Equal(new[] { "Intro", "Suburbs", "Downtown", "Bridge", "Highway", "Suburbs", "Downtown" }, names);
+		Assert.Equal(new[] { "Intro", "Suburbs", "Downtown", "Bridge", "Turn", "Highway", "Suburbs" }, names);
 	}
 
 	[Fact]

@@ -69,6 +69,8 @@ public class RunTests : SceneTest
 	[Fact]
 	public void TurnFollowsThePathLeavesInTheExitLaneAndRestartsTheRoad()
 	{
+		// On this seed, traffic stood where the car came off the path when the turn shared the Bridge rule.
+		UnityEngine.Random.InitState(1);
 		StartRun();
 		DriveUnhurt(900, () => player.onPath);
 		Assert.True(player.onPath);
@@ -82,6 +84,11 @@ public class RunTests : SceneTest
 		Assert.True(player.CurrentDistance >= distance);
 		Assert.True(player.playerCar.GetComponent<Collider>().enabled);
 		Assert.Equal(1, player.turnCount);
+
+		distance = player.CurrentDistance;
+		Run("frames 20");
+		Assert.True(player.canMove());
+		Assert.True(player.CurrentDistance > distance);
 	}
 
 	[Fact]
@@ -108,8 +115,9 @@ public class RunTests : SceneTest
 	{
 		StartRun();
 		Place("PoliceCar", 6);
-		Run("frames 10");
+		Run("frames 9\nkey RightArrow\nframes 1");
 		Assert.False(player.canMove());
+		Assert.Equal(3, player.CurrentLane);
 		Assert.True(engine.audioManager.carCrash.isPlaying);
 		Assert.Contains(EngineLoop.objects, p => p.name == "Crash(Clone)" && p.GetComponent<ParticleSystem>().isPlaying);
 
