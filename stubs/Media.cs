@@ -58,7 +58,7 @@ namespace UnityEngine
 		public static void Blit(RenderTexture source, RenderTexture dest, Material mat) { }
 	}
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { UpperLeft }
 
 	public class GUIStyleState
 	{

@@ -43,7 +43,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
 	}
 
 	public static class Physics
@@ -87,7 +86,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in targets)
 			{
 				if (trigger) EngineLoop.Send(b, "OnTriggerEnter", other);
-				else EngineLoop.Send(b, "OnCollisionEnter", new Collision { gameObject = other.gameObject, collider = other });
+				else EngineLoop.Send(b, "OnCollisionEnter", new Collision { gameObject = other.gameObject });
 			}
 		}
 	}

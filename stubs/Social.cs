@@ -35,5 +35,5 @@ namespace UnityEngine
 // Stand-in for Unity's scene management: the game only names the namespace.
 namespace UnityEngine.SceneManagement
 {
-	public static class SceneManager { }
+	internal static class SceneManager { }
 }

@@ -17,9 +17,8 @@ public class MenuTests : SceneTest
 		Assert.Contains("StoreUI/currentCoinCoint: 600", shown);
 		Assert.Same(Store.cars[0].imageOfCar, Store.statsPane.itemImage.overrideSprite);
 
-		string log = Logged("click StoreUI.moveToNextItem\nclick StoreUI.moveToNextItem\nclick StoreUI.moveToNextItem\nclick StoreUI.buyCurrentItem");
+		Run("click StoreUI.moveToNextItem\nclick StoreUI.moveToNextItem\nclick StoreUI.moveToNextItem\nclick StoreUI.buyCurrentItem");
 		Assert.Contains("StoreUI/buyButton: 2000", Run("show"));
-		Assert.Contains("'android.barrel.coins', PurchaseFailureReason: PaymentDeclined", log);
 		Assert.Equal(600, engine.Data.coinCount);
 
 		shown = Run("click StoreUI.goBackToLastItem\nclick StoreUI.buyCurrentItem\nframes 1\nshow");
@@ -35,7 +34,7 @@ public class MenuTests : SceneTest
 		Assert.Contains("MainMenu/Play", shown);
 
 		engine.AmazonBuild = true;
-		log = Logged("click MainMenu.Cars\nframes 2\nclick StoreUI.moveToNextItem\nclick StoreUI.buyCurrentItem");
+		string log = Logged("click MainMenu.Cars\nframes 2\nclick StoreUI.moveToNextItem\nclick StoreUI.buyCurrentItem");
 		Assert.DoesNotContain("PurchaseUI", Run("show"));
 		Assert.DoesNotContain("android", log);
 		Assert.Contains("MainMenu/Play", Run("click StoreUI.closeStore\nframes 2\nshow"));

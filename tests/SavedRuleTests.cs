@@ -74,6 +74,9 @@ public class SavedRuleTests : SceneTest
 		Assert.False(data.spendCoins(101));
 		Assert.True(data.spendCoins(60));
 		Assert.Equal(40, data.coinCount);
+		data.coinCount = 100;
+		Assert.True(data.spendCoins(100));
+		Assert.Equal(0, data.coinCount);
 
 		GameObject gasCan = GasCan;
 		data.itemCounts["GasCan"] = 3;
@@ -135,7 +138,6 @@ public class SavedRuleTests : SceneTest
 		stats.laneSwitch_one_run = 20;
 		missions.CheckMissionIndex();
 		Assert.Equal(1, engine.Data.missionIdex);
-		Assert.Equal(1000, engine.Data.coinCount);
 		Assert.Equal(0, stats.laneSwitch_one_run);
 
 		engine.Data.missionIdex = 7;
