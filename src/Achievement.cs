@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Xml.XPath;
+using System.Linq;
 
 public class Achievement : MonoBehaviour
 {
@@ -47,6 +48,10 @@ public class Achievement : MonoBehaviour
 
 	private bool TotalDistance()
 	{
+		if (completedCar == null) 
+		{
+			return GameEngine.engine.Data.GetCarDataList ().Sum (car => car.totalDistance) + (GameEngine.engine.InGame ? GameEngine.engine.player.CurrentDistance : 0) >= value;
+		}
 		if (GameEngine.engine.Data.GetCarData (completedCar.name) != null) 
 		{
 			CarStatsStruct carData = GameEngine.engine.Data.GetCarData (completedCar.name);
@@ -278,6 +283,11 @@ public class Achievement : MonoBehaviour
 		} 
 		else if (AchievedBy == WayToAchieve.TOTAL_DISTANCE) 
 		{
+			if (completedCar == null) 
+			{
+				int distance = GameEngine.engine.Data.GetCarDataList ().Sum (car => car.totalDistance);
+				return distance >= value ? "    100%" : "    " + (int)(((float)distance / (float)value) * 100.0f) + "%";
+			}
 			if (GameEngine.engine.Data.GetCarData (completedCar.name) != null) 
 			{
 				if (GameEngine.engine.Data.GetCarData (completedCar.name).totalDistance >= value) 

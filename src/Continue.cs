@@ -145,7 +145,7 @@ public class Continue : PanelBase
 				continueValue = 3.9f;
 				Advertisement.Show("rewardedVideoZone", new ShowOptions {
 	            	resultCallback = result => {
-	           				CompleteReward();
+	           				if (result == ShowResult.Finished) CompleteReward(); else InCompleteReward();
 	            		}
 	       	 		});
 				GameEngine.engine.videoShown = true;
@@ -155,7 +155,7 @@ public class Continue : PanelBase
 				continueValue = 3.9f;
 				Advertisement.Show("incentivisedVideoZone", new ShowOptions {
 	            	resultCallback = result => {
-	           				CompleteReward();
+	           				if (result == ShowResult.Finished) CompleteReward(); else InCompleteReward();
 	            		}
 	       	 		});
 				GameEngine.engine.videoShown = true;

@@ -125,6 +125,7 @@ public class MainMenu:PanelBase
 			Advertisement.Show ("incentivisedVideoZone", new ShowOptions {
 				resultCallback = result =>
 				{
+					if (result != ShowResult.Finished) return;
 					GameEngine.engine.Data.coinCount += 500;
 					GameEngine.engine.AddSimpleEventMessageToQueue (GameEvent.GameEventType.SHOW_PLAYER_MESSAGE,"500 Extra Coins!!");
 					GameEngine.engine.audioManager.CarBought.Play();

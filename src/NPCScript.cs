@@ -10,6 +10,7 @@ public class NPCScript : MonoBehaviour {
 			if(Vector3.Distance(GameEngine.engine.player.transform.position, transform.position) < PathTriggerDistance) {
 				SWS.splineMove move = GetComponent<SWS.splineMove>();
 				move.Stop();
+				onPath = false;
 				transform.LookAt(GameEngine.engine.player.transform);
 			} else if(!onPath) { 
 				TriggerPathMove();

@@ -84,7 +84,7 @@ public class UTweenBase{
 
     protected float GetTime()
     {
-        return elapsedTime / (duration - delay);
+        return elapsedTime / duration;
     }
 
     public virtual void ResetTween()

@@ -63,7 +63,7 @@ public class UTweenRotate : UTweenBase {
                     _rectTransform.localRotation = startingAngle;
                     break;
                 case TweenType.BY:
-                    _rectTransform.localRotation = Quaternion.Euler(startingAngle.eulerAngles + endingAngle);
+                    _rectTransform.localRotation = Quaternion.Euler(endingAngle);
                     break;
                 default:
                     _rectTransform.localRotation = Quaternion.Euler(endingAngle);

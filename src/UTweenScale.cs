@@ -40,8 +40,8 @@ public class UTweenScale : UTweenBase {
                 {
                     return new Vector3
                         ((float)McEasing.Elastic.ElasticEaseOut(GetTime() - pulseOutTime, (double)startingScale.x + endingScale.x, -1 * endingScale.x, 1 - pulseOutTime),
-                         (float)McEasing.Elastic.ElasticEaseOut(GetTime() - pulseOutTime, (double)startingScale.y + endingScale.x, -1 * endingScale.y, 1 - pulseOutTime),
-                         (float)McEasing.Elastic.ElasticEaseOut(GetTime() - pulseOutTime, (double)startingScale.z + endingScale.x, -1 * endingScale.z, 1 - pulseOutTime));
+                         (float)McEasing.Elastic.ElasticEaseOut(GetTime() - pulseOutTime, (double)startingScale.y + endingScale.y, -1 * endingScale.y, 1 - pulseOutTime),
+                         (float)McEasing.Elastic.ElasticEaseOut(GetTime() - pulseOutTime, (double)startingScale.z + endingScale.z, -1 * endingScale.z, 1 - pulseOutTime));
                 }
             case TweenType.PULSE_TO:
                 return new Vector3

@@ -1,10 +1,10 @@
 // Stand-in for the Unity Ads service (UnityEngine.Advertisements): an ad is always ready, and showing one
-// finishes at once.
+// ends at once with the result set in result: finished, or skipped by the viewer.
 using System;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Finished }
+	public enum ShowResult { Finished, Skipped }
 
 	public class ShowOptions
 	{
@@ -13,12 +13,14 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
+		public static ShowResult result = ShowResult.Finished;
+
 		public static bool IsReady(string placementId) => true;
 
 		public static void Show(string placementId, ShowOptions showOptions)
 		{
 			Debug.Log("Advertisement shown: " + placementId);
-			showOptions?.resultCallback?.Invoke(ShowResult.Finished);
+			showOptions?.resultCallback?.Invoke(result);
 		}
 	}
 }

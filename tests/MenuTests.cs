@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
@@ -136,6 +137,10 @@ public class MenuTests : SceneTest
 	{
 		Run("frames 3");
 		Assert.True(Active<MainMenu>().coinButton.gameObject.activeSelf);
+		Advertisement.result = ShowResult.Skipped;
+		Run("click MainMenu.ShowRewardAd\nframes 2");
+		Advertisement.result = ShowResult.Finished;
+		Assert.Equal(0, engine.Data.coinCount);
 		string shown = Run("click MainMenu.ShowRewardAd\nframes 2\nshow");
 		Assert.Equal(500, GameData.Load().coinCount);
 		Assert.Contains("ZonePopup/ZonePopup: 500 Extra Coins!!", shown);

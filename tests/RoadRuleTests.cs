@@ -136,4 +136,21 @@ public class TweenTests
 		Assert.Equal(new Vector2(10, 20), (Vector2)rect.anchoredPosition);
 		Assert.Empty(engine.tweenActions);
 	}
+
+	[Fact]
+	public void ADelayedTweenTakesItsWholeDurationAndRotateByEndsAtTheOffset()
+	{
+		var rect = new GameObject("Panel", typeof(RectTransform)).transform as RectTransform;
+		var move = new UTweenMove(rect, 0.5f, 1);
+		move.MoveTo(Vector2.zero, new Vector2(10, 0), MeEasingType.Linear);
+		for (int i = 0; i < 4; i++) move.DoUpdate(0.25f);
+		Assert.Equal(5, rect.anchoredPosition.x, 3);
+
+		rect.localRotation = Quaternion.Euler(0, 0, 30);
+		var rotate = new UTweenRotate(rect, 0, 1);
+		rotate.RotateBy(45, MeEasingType.Linear);
+		for (int i = 0; i < 5; i++) rotate.DoUpdate(0.25f);
+		Assert.True(rotate.isFinished);
+		Assert.Equal(75, rect.localRotation.eulerAngles.z, 2);
+	}
 }

@@ -92,6 +92,22 @@ public class RunTests : SceneTest
 	}
 
 	[Fact]
+	public void WalkersStopWhileTheCarIsNearAndWalkOnOnceItHasPassed()
+	{
+		StartRun();
+		Transform person = All("Person").First(p => p.activeInHierarchy).transform;
+		person.position = player.transform.position + new Vector3(0, 0, 10);
+		Run("frames 2");
+		Vector3 stopped = person.position;
+		Run("frames 2");
+		Assert.Equal(stopped, person.position);
+		person.position = player.transform.position - new Vector3(30, 0, 0);
+		Vector3 passed = person.position;
+		Run("frames 5");
+		Assert.NotEqual(passed, person.position);
+	}
+
+	[Fact]
 	public void ReachedZonesPopTheirNameAndRaiseTheSpeed()
 	{
 		StartRun();

@@ -41,7 +41,8 @@ public class SavedRuleTests : SceneTest
 			meet();
 			Assert.True(ownCar.isCompleted(), way.ToString());
 			Assert.False(otherCar.isCompleted(), way + " other car");
-			if (way != Way.TOTAL_DISTANCE) Assert.True(anyCar.isCompleted(), way + " any car");
+			Assert.True(anyCar.isCompleted(), way + " any car");
+			if (way == Way.TOTAL_DISTANCE) Assert.Equal("<color=lime>    50%</color>", Goal(way, 10).ColorString());
 			stats.Clear();
 		}
 
