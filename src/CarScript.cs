@@ -7,8 +7,7 @@ public class CarScript : MonoBehaviour {
 	public bool honked;
 	// Use this for initialization
 	void Awake () {
-		Vector3 vector3 = gameObject.transform.localPosition;
-		startingPosition = new Vector3(vector3.x, vector3.y, vector3.z);
+		startingPosition = gameObject.transform.localPosition;
 		transform.rotation = Quaternion.Euler(0, 90, 0);
 
 	}

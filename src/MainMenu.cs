@@ -94,8 +94,7 @@ public class MainMenu:PanelBase
 	TimeSpan GetTimeSince(long lastTime)
 	{
 		DateTime impressionTimeDT = DateTime.FromFileTime (lastTime);
-		TimeSpan sinceImpression = (DateTime.Now.Subtract (impressionTimeDT));
-		return sinceImpression;
+		return DateTime.Now.Subtract (impressionTimeDT);
 	}
 
 	string GetRemainingTimeAsString(long lastTime)

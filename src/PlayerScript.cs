@@ -133,10 +133,8 @@ public class PlayerScript : InputController {
 	public float reset() {
 		wrecked = false;
 		turnTo = startingAngle;
-		float conservedXPosition = _transform.position.x;
 		_transform.position = startingPosition;
 		currentLane = 3;
-		conservedXPosition = 0;
 		wreckNumber = 0;
 		turnCount = 0;
 		laneSwitchCount = 0;
@@ -146,7 +144,7 @@ public class PlayerScript : InputController {
 		continuesRemaining = playerCar.continues;
 		runningToCar = false;
 		blinkCar = false;
-		return conservedXPosition;
+		return 0;
 	}
 	
 	
@@ -156,8 +154,7 @@ public class PlayerScript : InputController {
 
 	public float moveCar(float speed) {
 		if(canMove()) {
-			Quaternion FinalRotation = Quaternion.Lerp(_transform.rotation, Quaternion.Euler(0,turnTo,0), (turnDamper + playerCar.getHandlingTurnDampter()) * Time.deltaTime);
-			_transform.rotation = FinalRotation;	
+			_transform.rotation = Quaternion.Lerp(_transform.rotation, Quaternion.Euler(0,turnTo,0), (turnDamper + playerCar.getHandlingTurnDampter()) * Time.deltaTime);
 			if((Mathf.Abs(_transform.rotation.eulerAngles.y - turnTo) < 0.01)) {
 				turnTo = startingAngle;
 			}
