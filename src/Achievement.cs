@@ -278,7 +278,7 @@ public class Achievement : MonoBehaviour
 			} 
 			else 
 			{
-				return "     " + (int)(((float)GameEngine.engine.Data.GetCarItemCount (completedCar, collectedItem) / (float)value) * 100.0f) + "%";
+				return "     " + (int)(((float)GameEngine.engine.Data.GetCarItemCount (completedCar, collectedItem) / value) * 100.0f) + "%";
 			}
 		} 
 		else if (AchievedBy == WayToAchieve.TOTAL_DISTANCE) 
@@ -286,7 +286,7 @@ public class Achievement : MonoBehaviour
 			if (completedCar == null) 
 			{
 				int distance = GameEngine.engine.Data.GetCarDataList ().Sum (car => car.totalDistance);
-				return distance >= value ? "    100%" : "    " + (int)(((float)distance / (float)value) * 100.0f) + "%";
+				return distance >= value ? "    100%" : "    " + (int)(((float)distance / value) * 100.0f) + "%";
 			}
 			if (GameEngine.engine.Data.GetCarData (completedCar.name) != null) 
 			{
@@ -296,7 +296,7 @@ public class Achievement : MonoBehaviour
 				} 
 				else 
 				{
-					return "    " + (int)(((float)GameEngine.engine.Data.GetCarData (completedCar.name).totalDistance / (float)value) * 100.0f) + "%";
+					return "    " + (int)(((float)GameEngine.engine.Data.GetCarData (completedCar.name).totalDistance / value) * 100.0f) + "%";
 				}
 			} 
 			else 

@@ -219,12 +219,12 @@ public class PrefabObsticleGenerator : MonoBehaviour
 		// anything else gives [X + p, 2p]. With p = 3 the first call falls in [0, 6); if it
 		// returns 4 the next falls in [0, 1), and if it returns 2 the next falls in [5, 6].
 		if (lastValue + DifficultyMethods.GetLaneDistancePadding(difficulty) > DifficultyMethods.GetLaneDistancePadding(difficulty) * 2) {
-			return Random.Range(0.0f, (float)(lastValue - DifficultyMethods.GetLaneDistancePadding(difficulty)));
+			return Random.Range(0.0f, lastValue - DifficultyMethods.GetLaneDistancePadding(difficulty));
 		} else if (lastValue == -1) {
 			return Random.Range(0, DifficultyMethods.GetLaneDistancePadding(difficulty) * 2);
 		} else {
 		
-			return Random.Range((float)(lastValue + DifficultyMethods.GetLaneDistancePadding(difficulty)), (float)(DifficultyMethods.GetLaneDistancePadding(difficulty) * 2));
+			return Random.Range(lastValue + DifficultyMethods.GetLaneDistancePadding(difficulty), DifficultyMethods.GetLaneDistancePadding(difficulty) * 2);
 		}
 	}
 
