@@ -166,7 +166,7 @@ public class PlayerScript : InputController {
 		if(_transform.position.x > 10000f) {
 			float conservedXPosition = _transform.position.x;
 			_transform.position -= new Vector3(conservedXPosition,0,0);
-			_transform.rotation = Quaternion.Euler(0,90,0);
+			_transform.rotation = Quaternion.Euler(0,startingAngle,0);
 			resetTravelDistance += conservedXPosition;
 			return conservedXPosition;
 		}
@@ -333,7 +333,7 @@ public class PlayerScript : InputController {
 				pathTriggerScript = null;
 				
 				Camera.main.transform.rotation = Quaternion.Euler(0,90,0);
-				_transform.rotation = Quaternion.Euler(0,90,0);
+				_transform.rotation = Quaternion.Euler(0,startingAngle,0);
 				GameEngine.engine.prefabManager.moveToNextRule();
 				resetTravelDistance += posX;
 				return posX;	

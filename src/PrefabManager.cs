@@ -111,12 +111,12 @@ public class PrefabManager : MonoBehaviour {
 		
 		if (distance > 0) {
 			for(int i=0; i < Pool.Prefabs.Count (); i++){
-				Pool.Prefabs[i].gameObject.transform.position -=  distanceField;;	
+				Pool.Prefabs[i].gameObject.transform.position -=  distanceField;	
 			}
 
 			// This is currentRule, because moveToNextRule keeps prefabBlockIndex pointing at it.
 			PrefabRule lastRule = rules [prefabBlockIndex];
-			lastRule.LastPrefabLocation -=  distanceField;;
+			lastRule.LastPrefabLocation -=  distanceField;
 		}
 
 		// Runs even when distance is zero or negative, unlike the shift above.

@@ -64,10 +64,10 @@ public class PrefabObsticleGenerator : MonoBehaviour
 					// it was placed in.
 					if(Random.value > 0.2)
 					{
-						GameObject obj2 = GetPositiveObject();
-						obj2.SetActive(true);
-						obj2.transform.parent = container.transform;
-						obj2.transform.position = new Vector3(laneX + 10f, 0, GetLaneZPosition(i));
+						GameObject pickup = GetPositiveObject();
+						pickup.SetActive(true);
+						pickup.transform.parent = container.transform;
+						pickup.transform.position = new Vector3(laneX + 10f, 0, GetLaneZPosition(i));
 					}
 				} else {
 					GameObject obj = GetSingleLaneObject (i);
@@ -85,10 +85,10 @@ public class PrefabObsticleGenerator : MonoBehaviour
 					// With a 40% chance a pickup sits 7 units past the single-lane piece.
 					if(Random.value > 0.6)
 					{
-						GameObject obj2 = GetPositiveObject();
-						obj2.SetActive(true);
-						obj2.transform.parent = container.transform;
-						obj2.transform.position = new Vector3(laneX + 7f, 0, GetLaneZPosition(i));
+						GameObject pickup = GetPositiveObject();
+						pickup.SetActive(true);
+						pickup.transform.parent = container.transform;
+						pickup.transform.position = new Vector3(laneX + 7f, 0, GetLaneZPosition(i));
 					}
 				}
 			}
